@@ -1,6 +1,5 @@
 // Stand-in of the CPS host (Motorola.CommonTool), which cannot be had: the interfaces that the
 // plug-in calls, with only the members that it calls.
-using System;
 namespace Motorola.CommonTool.DL.Interface
 {
     public interface INode
