@@ -56,7 +56,7 @@ namespace BL.Soltevik.Contacts
         /// Get the contact at the index of the list of that type.
         /// </summary>
         /// <returns>the contact, or null when the index is outside the list</returns>
-        public Contact QureyContactByIndex(CONTACT_TYPE type, int index)
+        public Contact QueryContactByIndex(CONTACT_TYPE type, int index)
         {
             List<Contact> cnts = null;
             if (CONTACT_TYPE.PUBLIC == type)

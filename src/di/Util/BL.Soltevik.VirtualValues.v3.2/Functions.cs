@@ -23,7 +23,7 @@ namespace BL.Soltevik.VirtualValues
             self.Document.IOCodePlugData("KEY_CNT", ref pool, false);
             ContactPool cnts = (pool as ContactPool);
             int iContactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PUBLIC, iContactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, iContactIndex);
             if (cnt != null)
             {
                 return cnt.Name;
@@ -33,8 +33,8 @@ namespace BL.Soltevik.VirtualValues
         public static object SoltevikGetChannelMode(IField self)
         {
             int iContactIndex = self.Cursor[self.Cursor.Length - 1];
-            int iNumOfChannle = Convert.ToInt32(self.GetField("/root/DY/Section1/numOfChannels").CPValue);
-            if (iContactIndex >= iNumOfChannle)
+            int iNumOfChannels = Convert.ToInt32(self.GetField("/root/DY/Section1/numOfChannels").CPValue);
+            if (iContactIndex >= iNumOfChannels)
             {
                 return 0;
             }
@@ -83,8 +83,8 @@ namespace BL.Soltevik.VirtualValues
         public static object SoltevikGetChannelContactName(IField self)
         {
             int iContactIndex = self.Cursor[self.Cursor.Length - 1];
-            int iNumOfChannle = Convert.ToInt32(self.GetField("/root/DY/Section1/numOfChannels").CPValue);
-            if (iContactIndex >= iNumOfChannle)
+            int iNumOfChannels = Convert.ToInt32(self.GetField("/root/DY/Section1/numOfChannels").CPValue);
+            if (iContactIndex >= iNumOfChannels)
             {
                 return 0;
             }
@@ -340,7 +340,7 @@ namespace BL.Soltevik.VirtualValues
             int iRefCount = 0;
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
             if (cnt != null)
             {
                 int iNumberOfCntDefInGrps = Convert.ToInt32(self.GetField("/root/ER/maxNumDefGrps").CPValue);
@@ -355,7 +355,7 @@ namespace BL.Soltevik.VirtualValues
             int iHopset = 1;
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
             if (cnt != null)
             {
                 bool isPinLock = Convert.ToBoolean(GetCpValue(self, "/root/DY/Section2/pinLock"));
@@ -377,7 +377,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
             if (cnt != null)
             {
                 cnt.HopSet = (int)value;
@@ -390,7 +390,7 @@ namespace BL.Soltevik.VirtualValues
 
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
             if (cnt != null)
             {
                 pid = cnt.Pid;
@@ -406,7 +406,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
             if (cnt != null)
             {
                 cnt.Pid = Convert.ToInt64(value);
@@ -418,7 +418,7 @@ namespace BL.Soltevik.VirtualValues
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
             string szName = "TPrivateName";
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
             if (cnt != null)
             {
                 szName = cnt.Name;
@@ -430,7 +430,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE, contactIndex);
             if (cnt != null)
             {
                 cnt.Name = value.ToString();
@@ -447,7 +447,7 @@ namespace BL.Soltevik.VirtualValues
             int iHopset = 1;
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
             if (cnt != null)
             {
                 bool isPinLock = Convert.ToBoolean(GetCpValue(self, "/root/DY/Section2/pinLock"));
@@ -470,7 +470,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
             if (cnt != null)
             {
                 cnt.HopSet = (int)value;
@@ -482,7 +482,7 @@ namespace BL.Soltevik.VirtualValues
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
             string szName = "TGroupName";
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
             if (cnt != null)
             {
                 szName = cnt.Name;
@@ -494,7 +494,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
             if (cnt != null)
             {
                 cnt.Name = value.ToString();
@@ -505,7 +505,7 @@ namespace BL.Soltevik.VirtualValues
             int iPidIndex = 0;
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
             if (cnt != null)
             {
                 Dictionary<Int64, object> container = new Dictionary<Int64, object>();
@@ -546,7 +546,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
             if (cnt != null)
             {
                 IListField field = self as IListField;
@@ -559,7 +559,7 @@ namespace BL.Soltevik.VirtualValues
             long pid = 0;
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, contactIndex);
             if (cnt != null)
             {
                 pid = cnt.Pid;
@@ -571,7 +571,7 @@ namespace BL.Soltevik.VirtualValues
         {
             string strMembers = string.Empty;
             ContactPool cnts = SoltevikGetContactPool(self);
-            PrivateGrpCnt cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, self.Cursor[self.Cursor.Length - 1]) as PrivateGrpCnt;
+            PrivateGrpCnt cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, self.Cursor[self.Cursor.Length - 1]) as PrivateGrpCnt;
             if (cnt != null)
             {
                 IList<Contact> privates = cnts.hopset2privates[cnt.HopSet];
@@ -594,7 +594,7 @@ namespace BL.Soltevik.VirtualValues
         {
             string strMembers = string.Empty;
             ContactPool cnts = SoltevikGetContactPool(self);
-            PrivateGrpCnt cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, self.Cursor[self.Cursor.Length - 1]) as PrivateGrpCnt;
+            PrivateGrpCnt cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, self.Cursor[self.Cursor.Length - 1]) as PrivateGrpCnt;
             if (cnt != null)
             {
                 string privatePid = (self.GetField("/root/ER/radioPrivateId") as IStrField).CPValue.ToString();
@@ -636,7 +636,7 @@ namespace BL.Soltevik.VirtualValues
         {
             string strStatus = string.Empty;
             ContactPool cnts = SoltevikGetContactPool(self);
-            PrivateGrpCnt curCnt = cnts.QureyContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, self.Cursor[self.Cursor.Length - 1]) as PrivateGrpCnt;
+            PrivateGrpCnt curCnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, self.Cursor[self.Cursor.Length - 1]) as PrivateGrpCnt;
             if (curCnt != null)
             {
                 IList<Contact> privates = cnts.hopset2privates[curCnt.HopSet];
@@ -654,7 +654,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
             if (cnt != null)
             {
                 return (int)cnt.Type;
@@ -665,7 +665,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
             if (cnt != null)
             {
                 cnt.Type = (CONTACT_TYPE)Convert.ToInt32(value);
@@ -676,7 +676,7 @@ namespace BL.Soltevik.VirtualValues
             int iHopset = 1;
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
             if (cnt != null)
             {
                 bool isPinLock = Convert.ToBoolean(GetCpValue(self, "/root/DY/Section2/pinLock"));
@@ -699,7 +699,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
             if (cnt != null)
             {
                 cnt.HopSet = (int)value;
@@ -711,7 +711,7 @@ namespace BL.Soltevik.VirtualValues
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
             string szName = "TPublicName";
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
             if (cnt != null)
             {
                 szName = cnt.Name;
@@ -723,7 +723,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int contactIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, contactIndex);
             if (cnt != null)
             {
                 cnt.Name = value.ToString();
@@ -750,7 +750,7 @@ namespace BL.Soltevik.VirtualValues
             ContactPool cnts = SoltevikGetContactPool(self);
             int iCntIndex = self.Cursor[self.Cursor.Length - 1];
             int placeHolderIndex = 0;
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PUBLIC, iCntIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, iCntIndex);
             if (cnt != null)
             {
                 Int64 startPublicVan = Convert.ToInt64(GetCpValue(self, "/root/ER/startPublicVanGrpIdMsb")) << 32
@@ -781,7 +781,7 @@ namespace BL.Soltevik.VirtualValues
         {
             ContactPool cnts = SoltevikGetContactPool(self);
             int iCntIndex = self.Cursor[self.Cursor.Length - 1];
-            Contact cnt = cnts.QureyContactByIndex(CONTACT_TYPE.PUBLIC, iCntIndex);
+            Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, iCntIndex);
             if (cnt != null)
             {
                 Int64 startPublicVan = ((long)(self.GetField("/root/ER/startPublicVanGrpIdMsb") as IRangeField).Value << 32) 
@@ -873,8 +873,8 @@ namespace BL.Soltevik.VirtualValues
             int iNumOfPublic = cnts.CountOfPublicCnts;
 
             int iTotalCount = Convert.ToInt32(GetCpValue(self, "/root/ER/maxContacts"));
-            int iCountOfPublic = Convert.ToInt32(GetCpValue(self, "/root/ER/maxPubGroups"));
-            bool enableAdd = (iTotalCount - iNumOfPrivates - iNumOfPrivateGrps - iNumOfPublic) > 0 && iNumOfPublic < iCountOfPublic;
+            int iMaxNoOfPublicGrps = Convert.ToInt32(GetCpValue(self, "/root/ER/maxPubGroups"));
+            bool enableAdd = (iTotalCount - iNumOfPrivates - iNumOfPrivateGrps - iNumOfPublic) > 0 && iNumOfPublic < iMaxNoOfPublicGrps;
             if (enableAdd)
             {
                 int iPin = Convert.ToInt32(GetCpValue(self, "/root/DY/Section1/pin"));
