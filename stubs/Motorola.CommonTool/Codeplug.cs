@@ -82,7 +82,7 @@ namespace Motorola.CommonTool.DL.Interface
         }
         public IField this[int record, string name] => Children[record].GetChild(name) as IField;
     }
-    public class Field : Node, IRangeField, IStrField, IListField, IBoolField
+    public class Field : Node, IRangeField, IStrField, IListField
     {
         private object value;
         public Field(string name, IDocument document, Node parent) : base(name, document, parent)

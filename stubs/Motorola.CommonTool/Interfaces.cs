@@ -28,9 +28,6 @@ namespace Motorola.CommonTool.DL.Interface
         int AbsIndex { get; }
         string SelChoice { get; }
     }
-    public interface IBoolField : IField
-    {
-    }
     public interface IRecSet : INode
     {
         IField this[int record, string name] { get; }

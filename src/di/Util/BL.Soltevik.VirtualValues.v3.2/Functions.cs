@@ -97,15 +97,15 @@ namespace BL.Soltevik.VirtualValues
             Contact[] arrCnts = null;
             if (CONTACT_TYPE.UNKNOWN == cntType || CONTACT_TYPE.PUBLIC == cntType)
             {
-                arrCnts = (cnts.AllPublicGrps as List<Contact>).ToArray();
+                arrCnts = cnts.AllPublicGrps.ToArray();
             }
             else if (CONTACT_TYPE.PRIVATE_GROUP == cntType)
             {
-                arrCnts = (cnts.AllPrivateGrps as List<Contact>).ToArray();
+                arrCnts = cnts.AllPrivateGrps.ToArray();
             }
             else if (CONTACT_TYPE.PRIVATE == cntType)
             {
-                arrCnts = (cnts.AllPrivates as List<Contact>).ToArray();
+                arrCnts = cnts.AllPrivates.ToArray();
             }
             else
             {
@@ -166,7 +166,7 @@ namespace BL.Soltevik.VirtualValues
             IField field = self as IField;
             int cursor = field.Cursor[0];
             byte[] value = null;
-            int iChMaxCount = Convert.ToInt32(((self.GetField("/root/ER/maxChanCount")) as IRangeField).CPValue);
+            int iChMaxCount = Convert.ToInt32(self.GetField("/root/ER/maxChanCount").CPValue);
             if (cursor < iChMaxCount) {
                 self.Document.IOCodePlugData(string.Format("UP{0:D4}", cursor), ref value, false);
             }
@@ -178,14 +178,13 @@ namespace BL.Soltevik.VirtualValues
             IField field = self as IField;
             int cursor = field.Cursor[0];
             IRecSet rs = self.GetSet("/root/DY/Channels/Channel") as IRecSet;
-            IBoolField userDefVp = rs[cursor, "userDefVp"] as IBoolField;
-            Boolean bUserDefVp = Convert.ToBoolean((userDefVp as IField).CPValue);
+            Boolean bUserDefVp = Convert.ToBoolean(rs[cursor, "userDefVp"].CPValue);
             if (bUserDefVp)
             {
-                int iPinMode = Convert.ToInt32(((rs[cursor, "pinMode"] as IListField).CPValue));
+                int iPinMode = Convert.ToInt32(rs[cursor, "pinMode"].CPValue);
                 if (0 == iPinMode)
                 {
-                    int iChName = Convert.ToInt32((rs[cursor, "contactName"] as IListField).CPValue);
+                    int iChName = Convert.ToInt32(rs[cursor, "contactName"].CPValue);
                     if (iChName == 19 || iChName == 18)
                     {
                         bUserDefVp = false;
@@ -211,17 +210,17 @@ namespace BL.Soltevik.VirtualValues
         #region "Additional Functions for Main Page"
         public static object SoltevikGetDirectCallContact(IField self)
         {
-            long directIdLsw = Convert.ToInt64((self.GetField("/root/DY/Section2/directIdLsw") as IRangeField).CPValue);
-            long directIdMsb = Convert.ToInt64((self.GetField("/root/DY/Section2/directIdMsb") as IRangeField).CPValue);
+            long directIdLsw = Convert.ToInt64(self.GetField("/root/DY/Section2/directIdLsw").CPValue);
+            long directIdMsb = Convert.ToInt64(self.GetField("/root/DY/Section2/directIdMsb").CPValue);
             long pid = (directIdMsb << 32) | directIdLsw;
 
-            int numOfContacts = Convert.ToInt32((self.GetField("/root/CT/numOfPrivate") as IRangeField).CPValue);
+            int numOfContacts = Convert.ToInt32(self.GetField("/root/CT/numOfPrivate").CPValue);
             if (numOfContacts > 0)
             {
                 IRecSet set = self.Parent.GetSet("/root/CT/PrivateContacts") as IRecSet;
                 for (int i = 0; i < numOfContacts; ++i)
                 {
-                    long valuePid = Convert.ToInt64((set[i, "pid"] as IRangeField).CPValue);
+                    long valuePid = Convert.ToInt64(set[i, "pid"].CPValue);
                     if (valuePid == pid)
                     {
                         return i + 1;
@@ -243,7 +242,7 @@ namespace BL.Soltevik.VirtualValues
             if (numOfContacts > 0 && value > 0 && value <= numOfContacts)
             {
                IRecSet set = self.Parent.GetSet("/root/CT/PrivateContacts") as IRecSet;
-               pid = Convert.ToInt64((set[value-1, "pid"] as IRangeField).Value);
+               pid = (set[value-1, "pid"] as IRangeField).Value;
             }
 
             self.GetField("/root/DY/Section2/directIdMsb").CPValue = pid >> 32;
@@ -286,7 +285,7 @@ namespace BL.Soltevik.VirtualValues
         public static object SoltevikGetVirtulaRadioPrivateName(IField self)
         {
             string privatename = "XXXXXXXXXXX";
-            string szPrivateId = (self.GetField("/root/ER/radioPrivateId") as IStrField).CPValue.ToString();
+            string szPrivateId = self.GetField("/root/ER/radioPrivateId").CPValue.ToString();
 
             if (szPrivateId != "XXXXXXXXXXX")
             {
@@ -327,8 +326,8 @@ namespace BL.Soltevik.VirtualValues
         }
         public static object SoltevikGetValidPidEnd(IField self)
         {
-            long fullPid = Convert.ToInt64((self.GetField("/root/ER/startValidIdMsb") as IRangeField).CPValue) << 32
-		                    | Convert.ToInt64((self.GetField("/root/ER/startValidIdLsw") as IRangeField).CPValue);
+            long fullPid = Convert.ToInt64(self.GetField("/root/ER/startValidIdMsb").CPValue) << 32
+		                    | Convert.ToInt64(self.GetField("/root/ER/startValidIdLsw").CPValue);
             return fullPid;
         }
         public static object SoltevikGetPrivateContactType(IField self)
@@ -528,7 +527,7 @@ namespace BL.Soltevik.VirtualValues
                         }
                     }
                 }
-                List<Int64> pids = new List<Int64>(container.Keys as ICollection<Int64>);
+                List<Int64> pids = new List<Int64>(container.Keys);
                 pids.Sort();
                 foreach (Int64 pidValue in pids)
                 {
@@ -579,11 +578,11 @@ namespace BL.Soltevik.VirtualValues
                 {
                     if (cnt.members.ContainsKey(privateValue.Name))
                     {
-                        strMembers = Convert.ToString('1') + strMembers;
+                        strMembers = "1" + strMembers;
                     }
                     else
                     {
-                        strMembers = Convert.ToString('0') + strMembers;
+                        strMembers = "0" + strMembers;
                     }
                 }
             }
@@ -597,7 +596,7 @@ namespace BL.Soltevik.VirtualValues
             PrivateGrpCnt cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PRIVATE_GROUP, self.Cursor[self.Cursor.Length - 1]) as PrivateGrpCnt;
             if (cnt != null)
             {
-                string privatePid = (self.GetField("/root/ER/radioPrivateId") as IStrField).CPValue.ToString();
+                string privatePid = self.GetField("/root/ER/radioPrivateId").CPValue.ToString();
                 long iPrivatePid = 0;
                 long.TryParse(privatePid, out iPrivatePid);
                 List<string> members = new List<string>();
@@ -606,7 +605,7 @@ namespace BL.Soltevik.VirtualValues
                 {
                     members.Insert(0, (privateValue.Pid == iPrivatePid) ? "3" : "0");
                 }
-                strMembers = string.Join('^'.ToString(), members.ToArray());
+                strMembers = string.Join("^", members);
             }
 
             return strMembers;
@@ -615,7 +614,7 @@ namespace BL.Soltevik.VirtualValues
         {
             string memberType = "0";
             long iPrivatePid = 0;
-            bool ret = long.TryParse((self.GetField("/root/ER/radioPrivateId") as IStrField).CPValue.ToString(), out iPrivatePid);
+            bool ret = long.TryParse(self.GetField("/root/ER/radioPrivateId").CPValue.ToString(), out iPrivatePid);
             if (ret)
             {
                 long pid = Convert.ToInt64((self.Parent.GetChild("pid") as IRangeField).CPValue);
@@ -736,8 +735,7 @@ namespace BL.Soltevik.VirtualValues
         /// <returns>The control value.</returns>
         private static object GetCpValue(IField self, string strFullPath)
         {
-            IField field = self.GetField(strFullPath);
-            return field.CPValue;
+            return self.GetField(strFullPath).CPValue;
         }
         /// <summary>
         /// Reverse calculate the ID index value according to the groups startid.
@@ -784,10 +782,10 @@ namespace BL.Soltevik.VirtualValues
             Contact cnt = cnts.QueryContactByIndex(CONTACT_TYPE.PUBLIC, iCntIndex);
             if (cnt != null)
             {
-                Int64 startPublicVan = ((long)(self.GetField("/root/ER/startPublicVanGrpIdMsb") as IRangeField).Value << 32) 
-                    | (long)(self.GetField("/root/ER/startPublicVanGrpIdLsw") as IRangeField).Value;
-                Int64 startPublicGrp = ((long)(self.GetField("/root/ER/startPublicGrpIdMsb") as IRangeField).Value << 32) 
-                    | (long)(self.GetField("/root/ER/startPublicGrpIdLsw") as IRangeField).Value;
+                Int64 startPublicVan = ((self.GetField("/root/ER/startPublicVanGrpIdMsb") as IRangeField).Value << 32) 
+                    | (self.GetField("/root/ER/startPublicVanGrpIdLsw") as IRangeField).Value;
+                Int64 startPublicGrp = ((self.GetField("/root/ER/startPublicGrpIdMsb") as IRangeField).Value << 32) 
+                    | (self.GetField("/root/ER/startPublicGrpIdLsw") as IRangeField).Value;
                 int curPin = Convert.ToInt32((self.GetField("/root/DY/Section1/pin") as IStrField).Value);
                 int iPublicNum = (int)(self.GetField("/root/CT/numOfPublic") as IRangeField).Value;
 
