@@ -247,7 +247,7 @@ namespace BL.Soltevik.VirtualValues
 
             self.GetField("/root/DY/Section2/directIdMsb").CPValue = pid >> 32;
             self.GetField("/root/DY/Section2/directIdLsw").CPValue = (uint)pid;
-            self.GetField("/root/DY/Section2/directContactType").CPValue = 1;      //1 - type of private contact
+            self.GetField("/root/DY/Section2/directContactType").CPValue = (int)CONTACT_TYPE.PRIVATE;
         }
         public static object SoltevikGetVirtualRegionCode(IField self)
         {
