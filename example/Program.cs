@@ -5,10 +5,10 @@ using Motorola.CommonTool.DL.Interface;
 
 // The host's part: shows the Main, Channel and Contact pages, then edits them as a user would.
 Node top = Codeplug.Build();
-Show("Main page: voice prompts (job 4), add / delete channel (job 3), radio information (job 6)", "/root/Main");
-Show("Main page: direct call contact (job 5)", "/root/DY/Section2");
-Show("Channel page: channel name (job 1), contact (job 2), voice prompts (job 4)", "/root/DY/Channels");
-Show("Contact page: valid PID range (job 7), private contacts (job 8), private groups (job 9), public groups (job 10), counts (job 11), add / delete enables (job 12)", "/root/CT");
+Show("Main page: voice prompts, add / delete channel, radio information", "/root/Main");
+Show("Main page: direct call contact", "/root/DY/Section2");
+Show("Channel page: channel name, contact, voice prompts", "/root/DY/Channels");
+Show("Contact page: valid PID range, private contacts, private groups, public groups, counts, add / delete enables", "/root/CT");
 
 IRecSet privates = top.GetSet("/root/CT/PrivateContacts") as IRecSet;
 IRecSet groups = top.GetSet("/root/CT/PrivateGroups") as IRecSet;
@@ -22,8 +22,8 @@ publics[1, "id"].CPValue = 30;
 top.GetField("/root/DY/Section2/directCallContact").CPValue = 3;
 Console.WriteLine();
 Console.WriteLine("After renaming private contact 0, moving private group 0 to hopset 2 and ID choice 2, renaming public group 1 with hopset 3 and ID 30, and choosing private contact 3 for the direct call:");
-Show("Main page: direct call contact (job 5)", "/root/DY/Section2");
-Show("Contact page (jobs 8 to 10)", "/root/CT");
+Show("Main page: direct call contact", "/root/DY/Section2");
+Show("Contact page", "/root/CT");
 
 void Show(string title, string path)
 {

@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// The jobs of the Main, Channel and Contact pages, through the virtual fields that the example binds.
+    /// The Main, Channel and Contact pages, through the virtual fields that the example binds.
     /// </summary>
     public class FunctionsTests
     {
